@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web;
 using Castle.Windsor;
 using Castle.MicroKernel.Registration;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace EVTELIO.Core
 {

@@ -432,7 +432,7 @@ namespace EVTELIO.Core
             _authenticationProvider = provider;
         }
         public RequiresAuthenticationAttribute()
-            : this(Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<EVTELIO.Core.Authentication.IAuthenticationProvider>()) { }
+            : this(CommonServiceLocator.ServiceLocator.Current.GetInstance<EVTELIO.Core.Authentication.IAuthenticationProvider>()) { }
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
             #region Upload Action Checking
