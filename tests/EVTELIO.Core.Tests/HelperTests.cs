@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using EVTELIO.Core;
 using EVTELIO.Core.HelperClasses;
 using EVTELIO.Core.Helpers;
@@ -25,6 +26,7 @@ namespace EVTELIO.Core.Tests
             Assert.Contains("$http({ method: 'POST', url: '/Home/Data'}).", html);
             Assert.DoesNotContain("if(", html);
             Assert.DoesNotContain("angExample", html);
+            Assert.Equal(html.Count(c => c == '{'), html.Count(c => c == '}'));
         }
 
         [Fact]
@@ -38,6 +40,7 @@ namespace EVTELIO.Core.Tests
             Assert.Contains("data: param", script);
             Assert.Contains("$('#RenderTemplate #angExample tbody tr').remove();", script);
             Assert.Contains("$.MyDataTable($('#RenderTemplate #angExample'), 'report', true);", script);
+            Assert.Equal(script.Count(c => c == '{'), script.Count(c => c == '}'));
 
             script = MyAngularHelper.GenreateAngularScript("/u", param, true, false, true, "report", true);
             Assert.Contains("if(true){", script);

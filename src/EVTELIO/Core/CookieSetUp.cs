@@ -40,7 +40,7 @@ namespace EVTELIO.Core
         /// </summary>
         public static HttpCookie ReadCookie(HttpRequestBase request, string CookieName)
         {
-            HttpCookie cookie = request.Cookies["LoginUser"];
+            HttpCookie cookie = request.Cookies[CookieName];
             return cookie;
         }
 

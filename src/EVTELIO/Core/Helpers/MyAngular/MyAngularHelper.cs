@@ -81,7 +81,8 @@ namespace EVTELIO.Core.Helpers.MyAngular
             script.AppendLine("InitRenderTemplate();");
             script.AppendLine("}");
             script.AppendLine("})");
-            script.AppendLine("}");
+            if (param != null)
+                script.AppendLine("}");
             script.AppendLine("$scope.update = function () {");
             script.AppendLine("");
             if (param != null)

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %><%= "<!DOCTYPE html><html><body><h1>Plugin view</h1><p id=\"plugin\"></p><script src=\"" + Url.Content("~/Plugins/Example.dll/Example.Scripts.plugin.js") + "\"></script></body></html>" %>

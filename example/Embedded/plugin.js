@@ -1,0 +1,1 @@
+document.getElementById('plugin').textContent = 'Script served from Example.dll';
