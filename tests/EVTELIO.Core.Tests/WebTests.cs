@@ -123,13 +123,20 @@ namespace EVTELIO.Core.Tests
         }
 
         [Fact]
-        public void UploadPassesUnsignedAndIsStored()
+        public void UploadNeedsSignInAndIsStored()
         {
             var name = "upload-" + Guid.NewGuid() + ".txt";
-            var form = new MultipartFormDataContent();
-            form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("uploaded text")), "file", name);
+            Func<HttpResponseMessage> upload = () => {
+                var form = new MultipartFormDataContent();
+                form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("uploaded text")), "file", name);
+                return client.PostAsync("Home/Upload", form).Result;
+            };
 
-            var response = client.PostAsync("Home/Upload", form).Result;
+            Assert.Equal("/Home/Login", upload().Headers.Location.OriginalString);
+            Assert.False(File.Exists(Path.Combine(AppData, name)));
+
+            SignIn();
+            var response = upload();
 
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.Equal("uploaded text", File.ReadAllText(Path.Combine(AppData, name)));

@@ -436,7 +436,8 @@ namespace EVTELIO.Core
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
             #region Upload Action Checking
-            if (filterContext.ActionDescriptor.ActionName.ToLower().Contains("upload"))
+            // Upload actions skip the permission check, but not the sign-in check
+            if (filterContext.ActionDescriptor.ActionName.ToLower().Contains("upload") && _authenticationProvider.IsAuthenticated(filterContext))
             {
                 return;
             }
