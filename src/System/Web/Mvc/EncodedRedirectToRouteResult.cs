@@ -20,7 +20,7 @@ namespace System.Web.Mvc{
         public override void ExecuteResult(ControllerContext context){
 
             // Generate the appropriate route URL out of the route parameters
-            string url = EncodedUrlHelper.GenerateUrl(context.RequestContext, null /* routeName */, null /* actionName */, RouteValues);
+            string url = EncodedUrlHelper.GenerateUrl(context.RequestContext, null /* controllerName */, null /* actionName */, RouteValues, RouteName);
 
             // Don't remove this... the Action, if part of a chain, might need the information
             context.Controller.TempData.Keep();

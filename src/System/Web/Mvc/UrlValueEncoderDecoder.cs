@@ -46,13 +46,17 @@ namespace System.Web.Mvc {
             //StringBuilder
             var stringBuilder = new StringBuilder();
 
-            foreach (char c in chars) {
+            for (int i = 0; i < chars.Length; i++) {
+                char c = chars[i];
 
                 if (ValidChars.Contains(c))
                     stringBuilder.Append(c);
 
                 else {
-                    var bytes = Encoding.UTF8.GetBytes(c.ToString());
+                    // A surrogate pair (such as an emoji) is one character and is encoded whole
+                    int length = char.IsSurrogatePair(value, i) ? 2 : 1;
+                    var bytes = Encoding.UTF8.GetBytes(chars, i, length);
+                    i += length - 1;
                     foreach (byte b in bytes)
                         stringBuilder.AppendFormat("${0:x2}", b);
                 }

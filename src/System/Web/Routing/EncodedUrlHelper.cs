@@ -7,7 +7,7 @@ namespace System.Web.Routing
 {
     public static class EncodedUrlHelper
     {
-        public static string GenerateUrl(RequestContext requestContext, string controllerName, string action, RouteValueDictionary explicitRouteValues)
+        public static string GenerateUrl(RequestContext requestContext, string controllerName, string action, RouteValueDictionary explicitRouteValues, string routeName = null)
         {
             if (requestContext == null)
                 throw new ArgumentNullException("RequestContext");
@@ -17,10 +17,11 @@ namespace System.Web.Routing
                 explicitRouteValues = new RouteValueDictionary();
 
             //copy the ExplicitRouteValues to ensure that the GenerateUrl overload won't modify the passed in dictionary
-            RouteValueDictionary newRouteValues = RouteHelper.GetRouteValueDictionary(requestContext, controllerName, action, explicitRouteValues);
+            explicitRouteValues = new RouteValueDictionary(explicitRouteValues);
+            RouteValueDictionary newRouteValues = RouteHelper.GetRouteValueDictionary(requestContext, controllerName, action, explicitRouteValues, routeName);
 
             // The route is found from the fully merged values, so route defaults help select it.
-            Route route = RouteHelper.GetRoute(requestContext, controllerName, action, newRouteValues);
+            Route route = RouteHelper.GetRoute(requestContext, controllerName, action, newRouteValues, routeName);
 
             //Get the  URL minus all the variables
             string targetUrl = route.Url.Replace("*id", "id");

@@ -9,11 +9,11 @@ namespace System.Web.Routing
         /// then controller and action when given. A null value never replaces a value that is
         /// already set.
         /// </summary>
-        public static RouteValueDictionary GetRouteValueDictionary(RequestContext requestContext, string controllerName, string action, RouteValueDictionary explicitRouteValues)
+        public static RouteValueDictionary GetRouteValueDictionary(RequestContext requestContext, string controllerName, string action, RouteValueDictionary explicitRouteValues, string routeName = null)
         {
             RouteValueDictionary result = new RouteValueDictionary();
             //Get the current route in the configured RouteTable
-            Route route = GetRoute(requestContext, controllerName, action, explicitRouteValues);
+            Route route = GetRoute(requestContext, controllerName, action, explicitRouteValues, routeName);
 
             //merge the Default values into the route
             MergeValues(route.Defaults, result);
@@ -37,7 +37,7 @@ namespace System.Web.Routing
         }
 
 
-        public static Route GetRoute(RequestContext requestContext, string controllerName, string action, RouteValueDictionary explicitRouteValues)
+        public static Route GetRoute(RequestContext requestContext, string controllerName, string action, RouteValueDictionary explicitRouteValues, string routeName = null)
         {
             RouteValueDictionary newRouteValues = new RouteValueDictionary(requestContext.RouteData.Values);
             //merge the explicitly passed values
@@ -54,7 +54,7 @@ namespace System.Web.Routing
 
             // GetVirtualPath returns null when no route matches these values, and the cast on the
             // next line then throws NullReferenceException.
-            VirtualPathData vpd = RouteTable.Routes.GetVirtualPath(requestContext, newRouteValues);
+            VirtualPathData vpd = RouteTable.Routes.GetVirtualPath(requestContext, routeName, newRouteValues);
             return (Route)vpd.Route;
         }
 
