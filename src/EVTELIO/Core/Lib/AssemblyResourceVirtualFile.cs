@@ -35,9 +35,7 @@ namespace EVTELIO.Core.Lib {
 
             // App Path OR Root Path
             var directoryPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
-            var assemblyBytes = File.ReadAllBytes(directoryPath);
-
-            var assembly = Assembly.Load(assemblyBytes);
+            var assembly = AssemblyResourceProvider.LoadAssembly(directoryPath);
 
             if (assembly != null)
                 return assembly.GetManifestResourceStream(resourceName);

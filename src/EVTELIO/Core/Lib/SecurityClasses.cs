@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
 using System.Web.Security;
@@ -100,6 +101,21 @@ namespace EVTELIO.Core.Lib
     /// </summary>
     public class AssemblyResourceProvider : VirtualPathProvider {
 
+        // One loaded copy of each plug-in DLL, loaded again only when the file has changed
+        private static readonly Dictionary<string, KeyValuePair<DateTime, Assembly>> LoadedAssemblies = new Dictionary<string, KeyValuePair<DateTime, Assembly>>();
+
+        internal static Assembly LoadAssembly(string directoryPath) {
+
+            var written = File.GetLastWriteTimeUtc(directoryPath);
+            lock (LoadedAssemblies) {
+                KeyValuePair<DateTime, Assembly> loaded;
+                if (!LoadedAssemblies.TryGetValue(directoryPath, out loaded) || loaded.Key != written)
+                    LoadedAssemblies[directoryPath] = loaded = new KeyValuePair<DateTime, Assembly>(written, Assembly.Load(File.ReadAllBytes(directoryPath)));
+                return loaded.Value;
+            }
+
+        }
+
         private static bool IsAppResourcePath(string virtualPath) {
 
             String checkPath = VirtualPathUtility.ToAppRelative(virtualPath);
@@ -121,6 +137,8 @@ namespace EVTELIO.Core.Lib
             // temp[2] = MyPlugin.dll
             // temp[3] = NameSpace.Resource.html
             var temp = checkPath.Split('/');
+            if (temp.Length < 4)
+                return false;
 
             // Root directory
             var rootDirectory = temp[1];
@@ -133,9 +151,10 @@ namespace EVTELIO.Core.Lib
 
             // App Path OR Root Path
             var directoryPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
-            var assemblyBytes = File.ReadAllBytes(directoryPath);
+            if (!File.Exists(directoryPath))
+                return false;
 
-            var assembly = Assembly.Load(assemblyBytes);
+            var assembly = LoadAssembly(directoryPath);
 
             if (assembly != null)
                 return Array.Exists(assembly.GetManifestResourceNames(), r => r.Equals(resourceName));
