@@ -71,13 +71,18 @@ namespace EVTELIO.Core.Tests
         }
 
         [Fact]
-        public void WrongPasswordDeliversNothingAndThrowsNothing()
+        public void WrongPasswordDeliversNothingAndIsTraced()
         {
             var subject = "Refused " + Guid.NewGuid();
             info.MailPassword += "wrong";
+            var traced = new StringWriter();
+            var listener = new TextWriterTraceListener(traced);
+            Trace.Listeners.Add(listener);
 
             new MailCAPI(info, subject, "a@example.com", "", "", "body", null, MailPriority.Normal).SendAsyncEmail();
 
+            Trace.Listeners.Remove(listener);
+            Assert.Contains("Mail \"" + subject + "\" was not sent", traced.ToString());
             Assert.Null(Delivered(subject, 2));
         }
     }

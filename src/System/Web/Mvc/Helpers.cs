@@ -270,6 +270,13 @@ namespace EVTELIO.Core.Notification
             catch (Exception e)
             {
                 ret = false;
+                // The mail is sent on its own thread, so the failure is reported to the trace listeners
+                System.Diagnostics.Trace.TraceError("Mail \"{0}\" was not sent: {1}", Subject, e);
+            }
+            finally
+            {
+                if (newmail != null) newmail.Dispose();
+                if (smtpclient != null) smtpclient.Dispose();
             }
         }
         public void SendEMail()
