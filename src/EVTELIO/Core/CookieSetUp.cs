@@ -40,8 +40,7 @@ namespace EVTELIO.Core
         /// </summary>
         public static HttpCookie ReadCookie(HttpRequestBase request, string CookieName)
         {
-            HttpCookie cookie = request.Cookies[CookieName];
-            return cookie;
+            return request.Cookies[CookieName];
         }
 
         public static void DeleteKeyValue(HttpResponseBase response, string CookieName, string Key)

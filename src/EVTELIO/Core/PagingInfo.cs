@@ -20,8 +20,7 @@ namespace EVTELIO.Core
                 _r.GetBytes(bytes);
                 value = BitConverter.ToUInt32(bytes, 0);
             } while (value >= limit);
-            int tokenNumber = (int)(min + value % range);
-            return tokenNumber;
+            return (int)(min + value % range);
 
         }
         static private RandomNumberGenerator _r = RandomNumberGenerator.Create();

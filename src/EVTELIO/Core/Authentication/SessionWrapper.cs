@@ -10,8 +10,7 @@ namespace EVTELIO.Core.Authentication
         {
             get
             {
-                object obj = GetObjectFromSession(c_account);
-                return (obj == null) ? (null) : (obj as LogInProcess);
+                return GetObjectFromSession(c_account) as LogInProcess;
             }
             set
             {

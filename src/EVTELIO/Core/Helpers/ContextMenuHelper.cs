@@ -57,21 +57,21 @@ namespace EVTELIO.Core.Helpers
                         liatag.MergeAttribute("id", elementid);
 
                         //get the properties of the menu item
-                        var myProperties = li.props.GetType();
+                        var propsType = li.props.GetType();
 
-                        foreach (var prop in myProperties.GetProperties())
+                        foreach (var prop in propsType.GetProperties())
                         {
                             TagBuilder inputTag = new TagBuilder("input");
                             inputTag.MergeAttribute("type", "hidden");
                             inputTag.MergeAttribute("class", prop.Name);
-                            if (prop.PropertyType.FullName.ToString().ToLower().Contains("bool"))
+                            if (prop.PropertyType.FullName.ToLower().Contains("bool"))
                             {
-                                object myVal = li.props.GetType().GetProperty(prop.Name).GetValue(li.props, null);
+                                object myVal = prop.GetValue(li.props, null);
                                 inputTag.MergeAttribute("value", (myVal == null ? false : myVal) + "");
                             }
                             else
                             {
-                                object myVal = li.props.GetType().GetProperty(prop.Name).GetValue(li.props, null);
+                                object myVal = prop.GetValue(li.props, null);
                                 inputTag.MergeAttribute("value", (myVal == null ? "''" : myVal) + "");
                             }
                             liTag.InnerHtml += inputTag.ToString();
@@ -90,7 +90,7 @@ namespace EVTELIO.Core.Helpers
                 }
                 return MvcHtmlString.Create("");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return MvcHtmlString.Create("");
             }
@@ -122,7 +122,7 @@ namespace EVTELIO.Core.Helpers
                 }
                 return contextMenuViewModels;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return contextMenuViewModels;
             }
@@ -181,21 +181,21 @@ namespace EVTELIO.Core.Helpers
                         htmlATag.MergeAttribute("id", elementid);
 
                         //get the properties of the menu item
-                        var myProperties = li.props.GetType();
+                        var propsType = li.props.GetType();
 
-                        foreach (var prop in myProperties.GetProperties())
+                        foreach (var prop in propsType.GetProperties())
                         {
                             TagBuilder htmlInputTag = new TagBuilder("input");
                             htmlInputTag.MergeAttribute("type", "hidden");
                             htmlInputTag.MergeAttribute("class", prop.Name);
-                            if (prop.PropertyType.FullName.ToString().ToLower().Contains("bool"))
+                            if (prop.PropertyType.FullName.ToLower().Contains("bool"))
                             {
-                                object myVal = li.props.GetType().GetProperty(prop.Name).GetValue(li.props, null);
+                                object myVal = prop.GetValue(li.props, null);
                                 htmlInputTag.MergeAttribute("value", (myVal == null ? false : myVal) + "");
                             }
                             else
                             {
-                                object myVal = li.props.GetType().GetProperty(prop.Name).GetValue(li.props, null);
+                                object myVal = prop.GetValue(li.props, null);
                                 htmlInputTag.MergeAttribute("value", (myVal == null ? "''" : myVal) + "");
                             }
 
@@ -218,7 +218,7 @@ namespace EVTELIO.Core.Helpers
                 }
                 return "";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }

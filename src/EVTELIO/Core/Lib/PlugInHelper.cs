@@ -57,13 +57,11 @@ namespace EVTELIO.Core.Lib
         {
             // Only assemblies already loaded into the current AppDomain are scanned, so a plugin
             // that is not yet loaded is not found.
-            IEnumerable<Assembly> pluginAssemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetCustomAttributes(typeof(PluginViewLocations), false).Count() > 0).AsEnumerable();
+            IEnumerable<Assembly> pluginAssemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetCustomAttributes(typeof(PluginViewLocations), false).Count() > 0);
 
             // Assemblies with the same manifest module scope name count as one, and the first one
             // found is kept.
-            Assembly[] pluginAssembliesArray = pluginAssemblies.Distinct(new DLLComparer()).ToArray();
-
-            return pluginAssembliesArray ;
+            return pluginAssemblies.Distinct(new DLLComparer()).ToArray();
         }
 
         class DLLComparer : IEqualityComparer<Assembly>

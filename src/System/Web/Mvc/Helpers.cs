@@ -55,8 +55,7 @@ namespace System.Web.Mvc
 
             temp["controller"] = controllerName;
             temp["action"] = actionName;
-            var res = new EncodedRedirectToRouteResult(temp);
-            return res;
+            return new EncodedRedirectToRouteResult(temp);
         }
         #endregion
     }
@@ -202,7 +201,6 @@ namespace EVTELIO.Core.Notification
         }
         public void SendAsyncEmail()
         {
-            bool ret = false;
             MailMessage newmail = null;
             string exchangeServer = "";
             string Sender = "";
@@ -265,11 +263,9 @@ namespace EVTELIO.Core.Notification
                 smtpclient.Credentials = new System.Net.NetworkCredential(Sender, Password);
                 //Send            
                 smtpclient.Send(newmail);
-                ret = true;
             }
             catch (Exception e)
             {
-                ret = false;
                 // The mail is sent on its own thread, so the failure is reported to the trace listeners
                 System.Diagnostics.Trace.TraceError("Mail \"{0}\" was not sent: {1}", Subject, e);
             }
@@ -290,7 +286,7 @@ namespace EVTELIO.Core.Notification
                 workerThread.Start();
                 System.Threading.Thread.Sleep(1000);
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             

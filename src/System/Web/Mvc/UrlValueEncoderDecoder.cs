@@ -62,9 +62,7 @@ namespace System.Web.Mvc {
                 }
             }
 
-            string result = stringBuilder.ToString();
-
-            return result.Replace("$20", "+");
+            return stringBuilder.ToString().Replace("$20", "+");
 
         }
 
@@ -82,8 +80,7 @@ namespace System.Web.Mvc {
                 byte[] bytes = new byte[match.Value.Length / 3];
                 for (int i = 0; i < bytes.Length; i++)
                     bytes[i] = byte.Parse(match.Value.Substring(i * 3 + 1, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
-                string output = System.Text.Encoding.UTF8.GetString(bytes);
-                return output;
+                return Encoding.UTF8.GetString(bytes);
             });
 
             return value;
