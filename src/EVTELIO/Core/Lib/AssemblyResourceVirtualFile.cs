@@ -34,8 +34,8 @@ namespace EVTELIO.Core.Lib {
             var resourceName = temp[3];
 
             // App Path OR Root Path
-            var directoryPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
-            var assembly = AssemblyResourceProvider.LoadAssembly(directoryPath);
+            var assemblyPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
+            var assembly = AssemblyResourceProvider.LoadAssembly(assemblyPath);
 
             if (assembly != null)
                 return assembly.GetManifestResourceStream(resourceName);

@@ -104,13 +104,13 @@ namespace EVTELIO.Core.Lib
         // One loaded copy of each plug-in DLL, loaded again only when the file has changed
         private static readonly Dictionary<string, KeyValuePair<DateTime, Assembly>> LoadedAssemblies = new Dictionary<string, KeyValuePair<DateTime, Assembly>>();
 
-        internal static Assembly LoadAssembly(string directoryPath) {
+        internal static Assembly LoadAssembly(string assemblyPath) {
 
-            var written = File.GetLastWriteTimeUtc(directoryPath);
+            var written = File.GetLastWriteTimeUtc(assemblyPath);
             lock (LoadedAssemblies) {
                 KeyValuePair<DateTime, Assembly> loaded;
-                if (!LoadedAssemblies.TryGetValue(directoryPath, out loaded) || loaded.Key != written)
-                    LoadedAssemblies[directoryPath] = loaded = new KeyValuePair<DateTime, Assembly>(written, Assembly.Load(File.ReadAllBytes(directoryPath)));
+                if (!LoadedAssemblies.TryGetValue(assemblyPath, out loaded) || loaded.Key != written)
+                    LoadedAssemblies[assemblyPath] = loaded = new KeyValuePair<DateTime, Assembly>(written, Assembly.Load(File.ReadAllBytes(assemblyPath)));
                 return loaded.Value;
             }
 
@@ -150,11 +150,11 @@ namespace EVTELIO.Core.Lib
             var resourceName = temp[3];
 
             // App Path OR Root Path
-            var directoryPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
-            if (!File.Exists(directoryPath))
+            var assemblyPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
+            if (!File.Exists(assemblyPath))
                 return false;
 
-            var assembly = LoadAssembly(directoryPath);
+            var assembly = LoadAssembly(assemblyPath);
 
             if (assembly != null)
                 return Array.Exists(assembly.GetManifestResourceNames(), r => r.Equals(resourceName));
@@ -186,9 +186,9 @@ namespace EVTELIO.Core.Lib
                 var dllPath = temp[2];
 
                 // Browse to path
-                var directoryPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
+                var assemblyPath = Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, rootDirectory), dllPath);
 
-                return new CacheDependency(directoryPath);
+                return new CacheDependency(assemblyPath);
             
             }
             else return base.GetCacheDependency(virtualPath, virtualPathDependencies, utcStart);

@@ -461,16 +461,16 @@ namespace EVTELIO.Core
 
         public override void OnActionExecuted(ActionExecutedContext filterContext)
         {
-            var automenu = filterContext.Result;
-            if (automenu.GetType() == typeof(ViewResult))
+            var actionResult = filterContext.Result;
+            if (actionResult.GetType() == typeof(ViewResult))
             {
                 if (_authenticationProvider.IsAuthenticated(filterContext))
                 {
                     var masterpagename = _authenticationProvider.UserMasterPage(filterContext);
-                    if(automenu!=null)
+                    if(actionResult!=null)
                     {
-                        ViewResult tempres = automenu as ViewResult;
-                        tempres.MasterName = masterpagename;
+                        ViewResult viewResult = actionResult as ViewResult;
+                        viewResult.MasterName = masterpagename;
                     }
                 }
             }            
