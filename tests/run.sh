@@ -21,7 +21,7 @@ export EVTELIO_MAILDIR="$work/maildir" EVTELIO_MAIL_USER=mailer@example.com EVTE
 echo $! > "$work/smtp.pid"
 timeout 20 bash -c 'until echo > /dev/tcp/127.0.0.1/25; do sleep 0.2; done' 2>/dev/null
 
-# The example site, for the tests of the jobs that run inside ASP.NET.
+# The example site, for the tests of what runs inside ASP.NET.
 export PORT=${PORT:-8080} EVTELIO_EXAMPLE_DIR="$PWD/example"
 export EVTELIO_EXAMPLE_URL="http://127.0.0.1:$PORT/"
 bash example/run.sh &

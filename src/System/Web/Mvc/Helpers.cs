@@ -15,7 +15,7 @@ namespace System.Web.Mvc
 {
 	public static class EncodedRedirectToRouteExtensions
     {
-        #region - Partial content 
+        #region EncodedRedirectToAction
         public static EncodedRedirectToRouteResult EncodedRedirectToAction(this IController controller, string actionName)
         {
             return EncodedRedirectToAction(controller, actionName, (string)null, (RouteValueDictionary)null);
